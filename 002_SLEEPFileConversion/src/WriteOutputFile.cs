@@ -89,10 +89,10 @@ namespace SLEEPFileConversion
             {
                 for (int j = 0; j < numCols; j++)
                 {
-                    // Cells are numbered column by column starting at 1: with 3 rows, row 2 column
-                    // 1 gives 2 + 1*3 = 5. This numbering matches the order in which the CSV rows
-                    // get their Soil ID.
-                    sBuilder.Append(i + j*numRows);
+                    // Cells are numbered row by row starting at 1: with 3 columns, row 2 column
+                    // 1 gives 1*3 + 0 + 1 = 4. This numbering matches the order in which the CSV
+                    // rows get their Soil ID.
+                    sBuilder.Append((i - 1) * numCols + j + 1);
                     if(j<numCols-1)
                     {
                         sBuilder.Append(" ");
