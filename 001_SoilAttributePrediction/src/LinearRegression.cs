@@ -296,6 +296,7 @@ namespace SoilAttributePrediction
         /// <summary>
         /// Runs statistical tests
         /// </summary>
+        /// <returns>The runs test's z statistic of the residual signs</returns>
         public double RunTest(double[] X)
         {
             int J = 1;
@@ -329,7 +330,11 @@ namespace SoilAttributePrediction
                 }
             }
 
-            return 1;
+            // Wald-Wolfowitz runs test: z = (J - mu) / sigma for J runs of M positive and L other
+            // residuals.
+            double mu = 2.0 * M * L / (M + L) + 1;
+            double sigma = Math.Sqrt((mu - 1) * (mu - 2) / (M + L - 1));
+            return (J - mu) / sigma;
         }
     }
 }
