@@ -31,16 +31,17 @@ namespace SoilAttributePrediction
             var facetColumn = GetColumns("Facet class column? (Leave empty for none)", headings, true).FirstOrDefault() ?? string.Empty;
 
             // Facet classes in the order they first appear; without a facet column all rows are one class.
-            var facetClasses = facetColumn.Length == 0
+            int facetIndex = facetColumn.Length == 0 ? -1 : headings.IndexOf(facetColumn);
+            var facetClasses = facetIndex < 0
                 ? new List<string> { string.Empty }
-                : samples.Select(r => r[headings.IndexOf(facetColumn)]).Distinct().ToList();
+                : samples.Select(r => r[facetIndex]).Distinct().ToList();
 
             var rows = new List<OutputRow>();
             foreach (var soilAttribute in soilAttributes)
             {
                 foreach (var facetClass in facetClasses)
                 {
-                    var classRows = samples.Where(r => facetColumn.Length == 0 || r[headings.IndexOf(facetColumn)] == facetClass).ToList();
+                    var classRows = samples.Where(r => facetIndex < 0 || r[facetIndex] == facetClass).ToList();
                     var Y = GetValues(classRows, headings, soilAttribute);
                     var X = new double[independentColumns.Count + 1, classRows.Count];
                     var W = new double[classRows.Count];
