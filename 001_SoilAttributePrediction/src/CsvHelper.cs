@@ -64,8 +64,8 @@ namespace SoilAttributePrediction
         /// </summary>
         public static string CsvColumn(this object value, bool noComma)
         {
-            // Unlike the single-argument overload, value must not be null here.
-            return WriteColumn(value.ToString(), noComma);
+            // As in the single-argument overload, a null value gives an empty cell.
+            return WriteColumn(value == null ? string.Empty : value.ToString(), noComma);
         }
 
         /// <summary>
@@ -160,18 +160,20 @@ namespace SoilAttributePrediction
             {
                 // TextFieldParser honours quoted fields, so commas and doubled quotes inside
                 // quotes stay part of the value.
-                Microsoft.VisualBasic.FileIO.TextFieldParser csvReader = new Microsoft.VisualBasic.FileIO.TextFieldParser(fileName);
-                // use the default comma-delimited reader
-                csvReader.TextFieldType = Microsoft.VisualBasic.FileIO.FieldType.Delimited;
-                csvReader.SetDelimiters(new string[] { "," });
-                // One inner list per line, with no header handling; rows can differ in length.
-                List<List<string>> AllRows = new List<List<string>>();
-                // loop through all the fields in the file, and save each value
+                using (Microsoft.VisualBasic.FileIO.TextFieldParser csvReader = new Microsoft.VisualBasic.FileIO.TextFieldParser(fileName))
+                {
+                    // use the default comma-delimited reader
+                    csvReader.TextFieldType = Microsoft.VisualBasic.FileIO.FieldType.Delimited;
+                    csvReader.SetDelimiters(new string[] { "," });
+                    // One inner list per line, with no header handling; rows can differ in length.
+                    List<List<string>> AllRows = new List<List<string>>();
+                    // loop through all the fields in the file, and save each value
 
-                while (!csvReader.EndOfData)
-                    AllRows.Add(csvReader.ReadFields().ToList());
-                csvReader.Close();
-                return AllRows;
+                    while (!csvReader.EndOfData)
+                        AllRows.Add(csvReader.ReadFields().ToList());
+                    csvReader.Close();
+                    return AllRows;
+                }
             }
             catch (Microsoft.VisualBasic.FileIO.MalformedLineException)
             {

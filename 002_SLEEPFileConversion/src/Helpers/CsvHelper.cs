@@ -72,7 +72,7 @@ namespace SLEEPFileConversion.Helpers
         /// <returns>The string representation of the CSV cell.</returns>
         public static string CsvColumn(this object value, bool noComma)
         {
-            return WriteColumn(value.ToString(), noComma);
+            return WriteColumn(value == null ? string.Empty : value.ToString(), noComma);
         }
 
         /// <summary>
