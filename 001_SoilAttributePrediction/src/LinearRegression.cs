@@ -78,11 +78,11 @@ namespace SoilAttributePrediction
                 throw new Exception("There is not enough data to attempt regression.");
             }
 
-            // V and VV are the same array: it holds X·W·Xᵀ, is inverted in place, and is finally
-            // scaled into the coefficient covariance.
-            var VV = V = new double[J2, J2];
-            var CC = C = new double[J2];
-            var SEC = this.SEC = new double[J2];
+            // V holds X·W·Xᵀ, is inverted in place, and is finally scaled into the coefficient
+            // covariance.
+            V = new double[J2, J2];
+            C = new double[J2];
+            SEC = new double[J2];
             double[] EC = new double[J2];
 
             // initialize
@@ -90,7 +90,7 @@ namespace SoilAttributePrediction
             {
                 for (int K = 0; K < J2; K++)
                 {
-                    VV[J, K] = 0;
+                    V[J, K] = 0;
                 }
             }
 
@@ -98,10 +98,10 @@ namespace SoilAttributePrediction
             {
                 for (int K = 0; K < J2; K++)
                 {
-                    VV[J, K] = 0;
+                    V[J, K] = 0;
                     for (int I = 0; I < J1; I++)
                     {
-                        VV[J, K] += W[I] * X[J, I] * X[K, I];
+                        V[J, K] += W[I] * X[J, I] * X[K, I];
                     }
                 }
                 EC[J] = 0;
@@ -111,7 +111,7 @@ namespace SoilAttributePrediction
                 }
             }
 
-            // Inversion must precede the coefficient loop, which reads VV as the inverse. On
+            // Inversion must precede the coefficient loop, which reads V as the inverse. On
             // failure V is left partly overwritten.
             if (SymmetricMatrixInvert(V) == false)
             {
@@ -123,7 +123,7 @@ namespace SoilAttributePrediction
                 C[J] = 0;
                 for (int K = 0; K < J2; K++)
                 {
-                    C[J] += VV[J, K] * EC[K];
+                    C[J] += V[J, K] * EC[K];
                 }
             }
 
@@ -141,7 +141,7 @@ namespace SoilAttributePrediction
                 Ycalc[J] = 0;
                 for (int M = 0; M < J2; M++)
                 {
-                    Ycalc[J] = Ycalc[J] + CC[M] * X[M, J];
+                    Ycalc[J] = Ycalc[J] + C[M] * X[M, J];
                 }
 
                 DY[J] = Ycalc[J] - Y[J];
@@ -169,9 +169,9 @@ namespace SoilAttributePrediction
                 {
                     // Scaling the inverse by the residual variance S/NV gives the coefficient
                     // covariance; the square roots of its diagonal are the standard errors.
-                    VV[J, K] = VV[J, K] * var;
+                    V[J, K] = V[J, K] * var;
                 }
-                SEC[J] = Math.Sqrt(VV[J, J]);
+                SEC[J] = Math.Sqrt(V[J, J]);
             }
 
             return true;
@@ -206,7 +206,7 @@ namespace SoilAttributePrediction
                 // the matrix is treated as singular.
                 for (int I = 0; I < L; I++)
                 {
-                    double AL = System.Math.Abs(V[I, I]);
+                    double AL = Math.Abs(V[I, I]);
                     if (AL > A && U[I] != 0)
                     {
                         A = AL;
@@ -226,8 +226,7 @@ namespace SoilAttributePrediction
 
                 if (KK != 0)
                 {
-                    int x = 0;
-                    for (; x < KK; x++)
+                    for (int x = 0; x < KK; x++)
                     {
                         VT[x] = V[x, KK];
 
