@@ -32,22 +32,22 @@ namespace SLEEPFileConversion
             if (!File.Exists(filename))
             {
                 //Then a clay file may have been created.
-                filename = Path.Combine(FilePath, InputFile.GetClay(filenumCount));;
+                filename = Path.Combine(FilePath, InputFile.GetClay(filenumCount));
             }
             if (!File.Exists(filename))
             {
                 //Maybe a silt file is the only one created.
-                filename = Path.Combine(FilePath, InputFile.GetSilt(filenumCount));;
+                filename = Path.Combine(FilePath, InputFile.GetSilt(filenumCount));
             }
             if (!File.Exists(filename))
             {
                 //Maybe a sand file is the only one created.
-                filename = Path.Combine(FilePath, InputFile.GetSand(filenumCount));;
+                filename = Path.Combine(FilePath, InputFile.GetSand(filenumCount));
             }
              if (!File.Exists(filename))
             {
                 //Maybe a rock file is the only one created.
-                filename = Path.Combine(FilePath, InputFile.GetRock(filenumCount));;
+                filename = Path.Combine(FilePath, InputFile.GetRock(filenumCount));
             }
             if (!File.Exists(filename))
             {
@@ -59,11 +59,11 @@ namespace SLEEPFileConversion
             // The first two header lines hold ncols and nrows as the second space-separated token,
             // such as "ncols 4".
             var ncolsRow = inputTextFile[0];
-            var nlnrowsrow = inputTextFile[1];
+            var nrowsRow = inputTextFile[1];
 
             //Get ncols and nrows value (2nd item)
             string ncols = ncolsRow.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1].Trim();
-            string nrows = nlnrowsrow.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1].Trim();
+            string nrows = nrowsRow.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1].Trim();
             int numCols, numRows;
 
             if (!int.TryParse(ncols, out numCols))
